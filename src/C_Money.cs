@@ -197,7 +197,8 @@ public class C_Money : MonoBehaviour {
         }
 
         // First-run bonus of 100 coins when there is no money and no owned tank. C_Armory.Instance
-        // must be set before this runs.
+        // must be set before this runs; its tanks are read here, as its Start may not have run yet.
+        C_Armory.Instance.RefreshData();
         if (Money == 0 && C_Armory.Instance.Tanks.Count == 0)
         {
             Money += 100;

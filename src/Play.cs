@@ -168,8 +168,8 @@ public class Play : MonoBehaviour {
 			// exposes to the lobby.
 			if((bool)roomList[i].customProperties["IsStart"])continue;
 			GameObject buttonRoom = Instantiate (PrefabButtonRoom, Vector3.zero, Quaternion.identity) as GameObject;
-			// Greys out the entry whose room-list index matches the selection.
-			if(selectRoomButton==i){
+			// Greys out the entry whose button index matches the selection.
+			if(selectRoomButton==buttonsRoom.Count){
 				buttonRoom.GetComponent<Image>().color = Color.grey;
 			}
 			buttonRoom.transform.SetParent(ParentListRoom.transform);
@@ -177,7 +177,7 @@ public class Play : MonoBehaviour {
 			objectRoomInfo.roomName = roomList[i].name;
 			objectRoomInfo.maxPlayers= roomList[i].maxPlayers;
 			objectRoomInfo.currentPlayers= roomList[i].playerCount;
-			objectRoomInfo.id = i;
+			objectRoomInfo.id = buttonsRoom.Count;
 			objectRoomInfo.RefreshInfo();
 			buttonsRoom.Add(buttonRoom);
 		}
