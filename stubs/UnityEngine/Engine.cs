@@ -32,9 +32,6 @@ namespace UnityEngine
         public static int FrameCount { get; private set; }
         public static bool QuitRequested { get; internal set; }
 
-        /// <summary>Every exception a script threw, in order, as the engine's console would list them.</summary>
-        public static readonly List<Exception> Exceptions = new List<Exception>();
-
         public static void AddScene(int buildIndex, string name, Action build)
         {
             scenes.RemoveAll(s => s.buildIndex == buildIndex);
@@ -52,7 +49,6 @@ namespace UnityEngine
             Prefabs.Clear();
             scenes.Clear();
             builders.Clear();
-            Exceptions.Clear();
             pendingLoad = null;
             pendingAsync = null;
             Active = default(SceneManagement.Scene);
@@ -216,9 +212,9 @@ namespace UnityEngine
             }
         }
 
-        public static void LogException(Exception e)
+        /// <summary>A script's exception, written with its stack to stderr as the engine's console shows it.</summary>
+        internal static void LogException(Exception e)
         {
-            Exceptions.Add(e);
             Console.Error.WriteLine(e);
         }
 

@@ -80,11 +80,6 @@ namespace UnityEngine
         {
             return a + (b - a) * Mathf.Clamp01(t);
         }
-
-        public override string ToString()
-        {
-            return "(" + x.ToString("0.00") + ", " + y.ToString("0.00") + ", " + z.ToString("0.00") + ")";
-        }
     }
 
     public struct Quaternion

@@ -79,8 +79,6 @@ namespace UnityEngine
         public Transform transform { get; private set; }
         public GameObject gameObject { get { return this; } }
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name, params Type[] types)
         {
             this.name = name;
@@ -210,11 +208,7 @@ namespace UnityEngine
 
         internal Transform Root { get { return parentT == null ? this : parentT.Root; } }
 
-        public Transform parent
-        {
-            get { return parentT; }
-            set { SetParent(value); }
-        }
+        public Transform parent { get { return parentT; } }
 
         public Vector3 localPosition
         {
