@@ -357,7 +357,7 @@ namespace UnityEngine
 
         static GameObject CloneTree(GameObject src, Transform parent, Dictionary<object, object> map, List<(Component, Component)> pairs)
         {
-            GameObject go = new GameObject(src.name, src.transform is RectTransform, true);
+            GameObject go = new GameObject(src.name, src.transform is RectTransform);
             go.tag = src.tag;
             go.layer = src.layer;
             go.active = src.activeSelf;

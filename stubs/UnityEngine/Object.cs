@@ -79,23 +79,18 @@ namespace UnityEngine
         public Transform transform { get; private set; }
         public GameObject gameObject { get { return this; } }
 
-        public GameObject(string name, params Type[] types)
+        public GameObject(string name, params Type[] types) : this(name, Array.IndexOf(types, typeof(RectTransform)) >= 0)
         {
-            this.name = name;
-            bool ui = Array.IndexOf(types, typeof(RectTransform)) >= 0;
-            transform = ui ? new RectTransform() : new Transform();
-            Attach(transform, false);
-            Engine.Register(this);
             foreach (Type t in types)
                 if (t != typeof(RectTransform) && t != typeof(Transform)) AddComponent(t);
         }
 
-        internal GameObject(string name, bool ui, bool register)
+        internal GameObject(string name, bool ui)
         {
             this.name = name;
             transform = ui ? new RectTransform() : new Transform();
             Attach(transform, false);
-            if (register) Engine.Register(this);
+            Engine.Register(this);
         }
 
         internal void Attach(Component c, bool wake)

@@ -130,13 +130,14 @@ namespace UnityEngine
             foreach (GameObject go in Engine.Objects)
                 if (go.activeInHierarchy)
                     spheres.AddRange(go.components.OfType<SphereCollider>().Where(c => !c.destroyed));
+            bool[] onBody = spheres.Select(c => c.Body != null).ToArray();
             HashSet<(SphereCollider, SphereCollider)> now = new HashSet<(SphereCollider, SphereCollider)>();
             for (int i = 0; i < spheres.Count; i++)
                 for (int j = i + 1; j < spheres.Count; j++)
                 {
                     SphereCollider a = spheres[i], b = spheres[j];
                     if (!a.isTrigger && !b.isTrigger) continue;
-                    if (a.Body == null && b.Body == null) continue;
+                    if (!onBody[i] && !onBody[j]) continue;
                     if (Vector3.Distance(a.transform.position, b.transform.position) > a.radius + b.radius) continue;
                     now.Add((a, b));
                     if (touching.Contains((a, b))) continue;
