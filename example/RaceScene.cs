@@ -80,8 +80,9 @@ public static class RaceScene
             p.transform.position = Between(at - 22.5f, at + 22.5f);
             p.AddComponent<PowerPoint>();
         }
+        // Beside the line the bots drive between checkpoints 3 and 4, near enough for their side rays.
         GameObject rock = Obj("Rock", null);
-        rock.transform.position = Between(135, 180) + new Vector3(2.5f, 0, 0);
+        rock.transform.position = OnTrack(157.5f, -5.2f);
         rock.layer = ObstacleLayer;
         Sphere(rock, 0.5f, false);
 

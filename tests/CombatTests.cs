@@ -64,22 +64,24 @@ public class CombatTests : GameTest
     public void BotsFollowTheTrackDodgeObstaclesUsePickupsAndResetWhenStuck()
     {
         Race(1, "Hard");
+        Vector3 rock = Game.Find("Rock").transform.position;
+        TankPhysicsAI bot = null;
+        // A bot passing the rock turns half its steer angle away from the side the rock is on.
+        RunUntil(() => (bot = Racers("TankAI").Select(b => b.GetComponent<TankPhysicsAI>()).FirstOrDefault(b =>
+            Vector3.Distance(rock, b.transform.position) < 3 && b.WheelCollidersFront[0].steerAngle
+                == -System.Math.Sign(Vector3.Dot(rock - b.transform.position, b.transform.right)) * b.SteerAngle / 2)) != null, 40);
+
+        // A hit bot does not count as stuck; off the track its slowdown would never end.
+        RunUntil(() => !bot.isBrake);
         Alone();
-        TankPhysicsAI bot = Racers("TankAI")[0].GetComponent<TankPhysicsAI>();
         bot.gameObject.SetActive(true);
-        RunUntil(() => bot.NumCurrentPoint == 2, 20);
-
-        Game.Find("Rock").transform.position = bot.transform.position - bot.transform.right * 1.5f;
-        Engine.Frame();
-        Engine.Frame();
-        Assert.Equal(15, bot.WheelCollidersFront[0].steerAngle);
-
-        for (int i = 0; i < 32; i++)
+        int point = bot.NumCurrentPoint;
+        // Held still, it is put back on its checkpoint, once a hit in flight has worn off.
+        RunUntil(() =>
         {
             bot.GetComponent<Rigidbody>().velocity = Vector3.zero;
-            Engine.Frame();
-        }
-        Assert.True(Vector3.Distance(Checkpoint(2), bot.transform.position) < 0.5f);
+            return Vector3.Distance(Checkpoint(point), bot.transform.position) < 0.5f;
+        });
 
         GameObject pickup = Clones("Power").First();
         int mines = Clones("Mine").Count, rockets = Clones("AutoRocket").Count;

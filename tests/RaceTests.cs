@@ -128,6 +128,11 @@ public class RaceTests : GameTest
         Place(Player.gameObject, Game.Find("Finish").transform.position);
         Click("Next");
         RunUntil(() => Scene == 0);
+        // The first menu screen after the load is the started menu, and takes a touch.
+        Assert.Equal((money + 124).ToString(), Text("Money"));
+        Click("Play");
+        Engine.Frame();
+        Assert.True(Shown("Single"));
     }
 
     [Fact]

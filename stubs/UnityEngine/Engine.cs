@@ -119,9 +119,11 @@ namespace UnityEngine
                 else if (o is Component c && !c.destroyed) { c.destroyed = true; c.gameObject.components.Remove(c); }
             }
             doomed.Clear();
-            AdvanceLoad();
+            bool loaded = AdvanceLoad();
             endPhase = false;
             coroutines.RemoveAll(c => c.done);
+            // A new scene is drawn only after its first frame, so its objects have had Start.
+            if (loaded) Frame();
         }
 
         /// <summary>Leaving the app: every behaviour gets OnApplicationPause.</summary>
@@ -293,8 +295,9 @@ namespace UnityEngine
             return pendingAsync;
         }
 
-        static void AdvanceLoad()
+        static bool AdvanceLoad()
         {
+            bool loaded = pendingLoad.HasValue;
             if (pendingAsync != null)
             {
                 // The progress rises over a few frames, then the scene switches.
@@ -309,6 +312,7 @@ namespace UnityEngine
                     Load(op.target);
                     op.progress = 1f;
                     op.isDone = true;
+                    loaded = true;
                 }
             }
             if (pendingLoad.HasValue)
@@ -317,6 +321,7 @@ namespace UnityEngine
                 pendingLoad = null;
                 Load(index);
             }
+            return loaded;
         }
 
         static void Load(int buildIndex)
