@@ -53,9 +53,11 @@ public class C_Money : MonoBehaviour {
 
         AndroidJavaObject obj = new AndroidJavaObject("android.os.SystemClock");
         // elapsedRealtime is milliseconds since boot, so it keeps counting while the app is
-        // closed.
-        int now = Mathf.RoundToInt((long)obj.CallStatic<long>("elapsedRealtime"));
-        int uptimeInMs = PlayerPrefs.GetInt("Uptime");
+        // closed. It passes the int range after about 24.8 days, so it is kept as a long and saved
+        // as text.
+        long now = obj.CallStatic<long>("elapsedRealtime");
+        long uptimeInMs;
+        long.TryParse(PlayerPrefs.GetString("Uptime"), out uptimeInMs);
 
         // A saved value above now means the device restarted since the pause. Energy is then
         // refilled to 10.
@@ -66,7 +68,7 @@ public class C_Money : MonoBehaviour {
             return;
         }
 
-        int inTime = now - uptimeInMs;
+        long inTime = now - uptimeInMs;
 
         // Counts whole 5-minute periods away: 12 minutes (720000 ms) gives 2 energy, capped at 10.
         int Round5 = Mathf.FloorToInt((float)inTime / 300000f);
@@ -96,9 +98,9 @@ public class C_Money : MonoBehaviour {
     void OnApplicationPause()
     {
         AndroidJavaObject obj = new AndroidJavaObject("android.os.SystemClock");
-        int now = Mathf.RoundToInt((long)obj.CallStatic<long>("elapsedRealtime"));
+        long now = obj.CallStatic<long>("elapsedRealtime");
         // The next Start reads this back to measure time away.
-        PlayerPrefs.SetInt("Uptime",now);
+        PlayerPrefs.SetString("Uptime",now.ToString());
     }
 
 

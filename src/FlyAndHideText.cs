@@ -42,10 +42,14 @@ public class FlyAndHideText : MonoBehaviour {
             return;
         }
 
-        Vector3 targetPos = new Vector3(point.transform.position.x, transform.position.y, point.transform.position.z);
-        Vector3 myPos = new Vector3(transform.position.x, transform.position.y, transform.position.z);
-        // Follows the point on X and Z only, so the upward drift on Y is kept.
-        transform.position = Vector3.Lerp(myPos, targetPos, Time.deltaTime * 10);
+        // Follows the point on X and Z only, so the upward drift on Y is kept; with no point yet,
+        // or once it is destroyed, the text stays where it is and still fades.
+        if (point != null)
+        {
+            Vector3 targetPos = new Vector3(point.transform.position.x, transform.position.y, point.transform.position.z);
+            Vector3 myPos = new Vector3(transform.position.x, transform.position.y, transform.position.z);
+            transform.position = Vector3.Lerp(myPos, targetPos, Time.deltaTime * 10);
+        }
 
 
         if (!isLaunch) return;

@@ -60,8 +60,11 @@ public class Map : MonoBehaviour {
     public void BackOnTrack()
     {
         TankPhysicsController.Instance.Rigidbody.velocity = new Vector3(0, 0, 0);
-        TankPhysicsController.Instance.transform.position = PointController.Points[TankPhysicsController.Instance.NumCurrentPoint].transform.position;
-        TankPhysicsController.Instance.transform.rotation = PointController.Points[TankPhysicsController.Instance.NumCurrentPoint].transform.rotation;
+        // After the last checkpoint the counter is -1, which stands for that checkpoint.
+        int point = TankPhysicsController.Instance.NumCurrentPoint;
+        if (point < 0) point = PointController.Points.Length - 1;
+        TankPhysicsController.Instance.transform.position = PointController.Points[point].transform.position;
+        TankPhysicsController.Instance.transform.rotation = PointController.Points[point].transform.rotation;
         TankPhysicsController.Instance.CountWarnings = 0;
     }
 

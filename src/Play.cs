@@ -259,8 +259,10 @@ public class Play : MonoBehaviour {
 	}
 
 	public void CreateRoom(){
-		// The name comes from the room count: with 2 rooms open it is "Room: 3".
+		// The name comes from the room count: with 2 rooms open it is "Room: 3", or the next number
+		// that no listed room has.
 		int id = PhotonNetwork.countOfRooms + 1;
+		while (System.Array.Exists (PhotonNetwork.GetRoomList (), r => r.name == "Room: " + id)) id++;
 		ExitGames.Client.Photon.Hashtable customProperties = new ExitGames.Client.Photon.Hashtable();
 		customProperties.Add("IsStart", false);
 		RoomOptions roomOptions = new RoomOptions();

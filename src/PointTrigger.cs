@@ -53,12 +53,13 @@ public class PointTrigger : MonoBehaviour
             int prevP = GetPreviousPoint(coll.gameObject.GetComponent<TankPhysicsController>().NumCurrentPoint - 1);
             Debug.Log(prevP);
             // Entering the checkpoint just before the racer's current one means driving backwards.
-            // The tank is stopped and put back on its current checkpoint.
+            // The tank is stopped and put back on its current checkpoint; a counter of -1 stands
+            // for the last one, which GetPreviousPoint wraps it to.
             if (NumPoint == prevP)
             {
                 coll.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
-                coll.transform.position = PointController.Points[coll.GetComponent<TankPhysicsController>().NumCurrentPoint].transform.position;
-                coll.transform.rotation = PointController.Points[coll.GetComponent<TankPhysicsController>().NumCurrentPoint].transform.rotation;
+                coll.transform.position = PointController.Points[GetPreviousPoint(coll.GetComponent<TankPhysicsController>().NumCurrentPoint)].transform.position;
+                coll.transform.rotation = PointController.Points[GetPreviousPoint(coll.GetComponent<TankPhysicsController>().NumCurrentPoint)].transform.rotation;
             }
             else
             {

@@ -91,12 +91,12 @@ public class PowerTrigger : MonoBehaviour {
 			case Types.Guard:
 				
 
-				c.GetComponent<TankPhysicsAI>().BoostSpeedActivate();				
+				c.GetComponent<TankPhysicsAI>().GuardActivate();				
 				
 				break;
 			case Types.Boost:
 				
-				c.GetComponent<TankPhysicsAI>().GuardActivate();
+				c.GetComponent<TankPhysicsAI>().BoostSpeedActivate();
 				
 				break;
 			case Types.Mines:

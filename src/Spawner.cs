@@ -20,15 +20,16 @@ public class Spawner : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Only the master runs this. After 0.5 s it tells every client its scene is ready. Other
-	/// clients ask for a start point only after that.
+	/// Only the master runs this. After 0.5 s it tells every client its scene is ready, buffered
+	/// so that a client loading later gets it too. Other clients ask for a start point only after
+	/// that.
 	/// </summary>
 	IEnumerator DelayStart()
 	{
 		if(PhotonNetwork.isMasterClient)
 		{
 			yield return new WaitForSeconds(0.5f);
-			GetComponent<PhotonView> ().RPC ("MasterLoaded", PhotonTargets.All);
+			GetComponent<PhotonView> ().RPC ("MasterLoaded", PhotonTargets.AllBuffered);
 		}
 	}
 

@@ -52,16 +52,16 @@ public class TankPhysicsAI : MonoBehaviour {
     //POWER UP'S
     public void BoostSpeedActivate()
     {
-        StartCoroutine(ActivateBoostSpeed());
+        StartCoroutine(BoostCoroutine = ActivateBoostSpeed());
     }
     public void MinesActivate()
     {
         DeactivateAllPowers();
-        StartCoroutine(ActivateMines());
+        StartCoroutine(MinesCoroutine = ActivateMines());
     }
     public void GuardActivate()
     {
-        StartCoroutine(ActivateGuard());
+        StartCoroutine(GuardCoroutine = ActivateGuard());
     }
     public void AutoRocketActivate()
     {
@@ -180,8 +180,11 @@ public class TankPhysicsAI : MonoBehaviour {
         if (CountWarnings >= 30)
         {
             Rigidbody.velocity = new Vector3(0, 0, 0);
-            transform.position = Map.Instance.PointController.Points[NumCurrentPoint].transform.position;
-            transform.rotation = Map.Instance.PointController.Points[NumCurrentPoint].transform.rotation;
+            // After the last checkpoint the counter is -1, which stands for that checkpoint.
+            int point = NumCurrentPoint;
+            if (point < 0) point = Map.Instance.PointController.Points.Length - 1;
+            transform.position = Map.Instance.PointController.Points[point].transform.position;
+            transform.rotation = Map.Instance.PointController.Points[point].transform.rotation;
             CountWarnings = 0;
         }
 

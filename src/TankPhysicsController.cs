@@ -141,7 +141,8 @@ public class TankPhysicsController : MonoBehaviour
         // The center of mass comes from the COM marker; a low point keeps the tank from tipping in
         // turns.
         Rigidbody.centerOfMass = COM.transform.localPosition;
-        // These stored enumerators are the handles DeactivateAllPowers stops.
+        // These stored enumerators are the handles DeactivateAllPowers stops; each activation
+        // stores the one it starts.
         BoostCoroutine = ActivateBoostSpeed();
         GuardCoroutine = ActivateGuard();
         MinesCoroutine = ActivateMines();
@@ -322,7 +323,7 @@ public class TankPhysicsController : MonoBehaviour
     /// <summary>
     /// Full brake torque is applied only while the wheels still roll forward (average rpm above 0);
     /// once they stop or turn backward the brakes release so the negative motor torque can reverse
-    /// the tank.
+    /// the tank. Not pressed, the brakes keep Tormoz's light torque while it runs.
     /// </summary>
     public void BrakeTank()
     {
@@ -341,7 +342,7 @@ public class TankPhysicsController : MonoBehaviour
             }
             else
             {
-                WheelCollidersBack[i].brakeTorque = 0;
+                WheelCollidersBack[i].brakeTorque = isBrake ? BrakeTorque * 0.1f : 0;
             }
         }
         for (int i = 0; i < WheelCollidersFront.Length; i++)
@@ -359,7 +360,7 @@ public class TankPhysicsController : MonoBehaviour
             }
             else
             {
-                WheelCollidersFront[i].brakeTorque = 0;
+                WheelCollidersFront[i].brakeTorque = isBrake ? BrakeTorque * 0.1f : 0;
             }
 
         }
@@ -476,7 +477,7 @@ public class TankPhysicsController : MonoBehaviour
         }
 
         DeactivateAllPowers();
-        StartCoroutine(ActivateMines());
+        StartCoroutine(MinesCoroutine = ActivateMines());
 
     }
     public void BoostSpeedActivate()
@@ -488,7 +489,7 @@ public class TankPhysicsController : MonoBehaviour
         }
 
         DeactivateAllPowers();
-        StartCoroutine(ActivateBoostSpeed());
+        StartCoroutine(BoostCoroutine = ActivateBoostSpeed());
 
     }
     public void GuardActivate()
@@ -500,7 +501,7 @@ public class TankPhysicsController : MonoBehaviour
         }
 
         DeactivateAllPowers();
-        StartCoroutine(ActivateGuard());
+        StartCoroutine(GuardCoroutine = ActivateGuard());
     }
 
     IEnumerator ActivateBoostSpeed()
@@ -529,8 +530,8 @@ public class TankPhysicsController : MonoBehaviour
     }
 
     /// <summary>
-    /// Drops 3 mines, one per second, 0.25 above the tank's position; online they are
-    /// network-instantiated so every client sees them.
+    /// Drops 3 mines, one per second, 0.25 above the tank's position; online only the tank's owner
+    /// drops them, network-instantiated so every client sees them.
     /// </summary>
     IEnumerator ActivateMines()
     {
@@ -538,7 +539,7 @@ public class TankPhysicsController : MonoBehaviour
         {
             for (int i = 0; i < 3; i++)
             {
-                PhotonNetwork.Instantiate("Mine", new Vector3(transform.position.x, transform.position.y + 0.25f, transform.position.z), Quaternion.identity, 0);
+                if (isMine()) PhotonNetwork.Instantiate("Mine", new Vector3(transform.position.x, transform.position.y + 0.25f, transform.position.z), Quaternion.identity, 0);
                 yield return new WaitForSeconds(1);
             }
         }
@@ -559,14 +560,17 @@ public class TankPhysicsController : MonoBehaviour
 
 
     /// <summary>
-    /// Stops the coroutines through the enumerators stored in Start, and only the visuals are
-    /// reset; MaxSpeed, BoostMotorTorque and isGuard are left as they were when stopped.
+    /// Stops the running powers through their stored enumerators, and undoes what a stopped boost
+    /// or guard would have reset at its end: MaxSpeed, BoostMotorTorque, isGuard and the visuals.
     /// </summary>
     void DeactivateAllPowers()
     {
         StopCoroutine(GuardCoroutine);
         StopCoroutine(BoostCoroutine);
         StopCoroutine(MinesCoroutine);
+        if (BoostMotorTorque > 0) MaxSpeed = MaxSpeed / 1.5f;
+        BoostMotorTorque = 0;
+        isGuard = false;
         Nitro.SetActive(false);
         Guard.SetActive(false);
     }
@@ -581,21 +585,21 @@ public class TankPhysicsController : MonoBehaviour
     public void GuardActivatePUN(int key)
     {
         DeactivateAllPowers();
-        StartCoroutine(ActivateGuard());
+        StartCoroutine(GuardCoroutine = ActivateGuard());
 
     }
     [PunRPC]
     public void BoostActivatePUN(int key)
     {
         DeactivateAllPowers();
-        StartCoroutine(ActivateBoostSpeed());
+        StartCoroutine(BoostCoroutine = ActivateBoostSpeed());
 
     }
     [PunRPC]
     public void MinesActivatePUN(int key)
     {
         DeactivateAllPowers();
-        StartCoroutine(ActivateMines());
+        StartCoroutine(MinesCoroutine = ActivateMines());
 
     }
     

@@ -13,7 +13,7 @@ public class UIAutoMin : MonoBehaviour {
 	void Refresh(){
 		// Both sizes scale with screen height only: at 1080 px, min width is about 690 and min
 		// height about 42. This runs once, at Start.
-		layoutElement.minWidth = Screen.height * 0.639f;
+		layoutElement.minWidth = Screen.height * PrecentWidth / 100f;
 		layoutElement.minHeight = Screen.height * 0.039f;
 	}
 }

@@ -89,6 +89,17 @@ public class CombatTests : GameTest
         Engine.Frame();
         Assert.False(pickup);
         Assert.True(bot.Nitro.activeSelf || bot.Guard.activeSelf || Clones("Mine").Count > mines || Clones("AutoRocket").Count > rockets);
+
+        // Mines stop a running boost, so a boost after them keeps its nitro its full 15 s.
+        Place(bot.gameObject, new Vector3(500, 0, 500));
+        bot.MaxSpeed = 0;
+        Engine.Run(15.1f);
+        bot.BoostSpeedActivate();
+        Engine.Run(5);
+        bot.MinesActivate();
+        bot.BoostSpeedActivate();
+        Engine.Run(10.1f);
+        Assert.True(bot.Nitro.activeSelf);
     }
 
     [Fact]
@@ -159,10 +170,23 @@ public class CombatTests : GameTest
         Map.Instance.ActivatePower();
         Assert.Equal(67.5f, Player.MaxSpeed);
         Assert.True(Player.Nitro.activeSelf);
+        // A second boost ends the first, so the cap is raised once.
+        Player.HavePower = TankPhysicsController.Powers.Boost;
+        Map.Instance.ActivatePower();
+        Assert.Equal(67.5f, Player.MaxSpeed);
         Engine.Run(15.1f);
         Assert.Equal(45, Player.MaxSpeed);
         Assert.Equal(0, Player.BoostMotorTorque);
         Assert.False(Player.Nitro.activeSelf);
+
+        // Another power ends a running boost at once.
+        Player.HavePower = TankPhysicsController.Powers.Boost;
+        Map.Instance.ActivatePower();
+        Player.HavePower = TankPhysicsController.Powers.Guard;
+        Map.Instance.ActivatePower();
+        Assert.Equal(45, Player.MaxSpeed);
+        Assert.Equal(0, Player.BoostMotorTorque);
+        Assert.True(Player.isGuard);
     }
 
     [Fact]

@@ -22,15 +22,15 @@ public abstract class GameTest
     }
 
     /// <summary>The clock C_Money reads, as it reads it.</summary>
-    protected static int Now
+    protected static long Now
     {
-        get { return Mathf.RoundToInt(new AndroidJavaObject("android.os.SystemClock").CallStatic<long>("elapsedRealtime")); }
+        get { return new AndroidJavaObject("android.os.SystemClock").CallStatic<long>("elapsedRealtime"); }
     }
 
     /// <summary>Starts the game with these saved values, the app left awayMs ago, and runs its first frame.</summary>
     protected static void Start(int money = 0, int energy = 0, int tank = 0, int awayMs = 0)
     {
-        PlayerPrefs.SetInt("Uptime", Now - awayMs);
+        PlayerPrefs.SetString("Uptime", (Now - awayMs).ToString());
         PlayerPrefs.SetInt("Money", money);
         PlayerPrefs.SetInt("Energy", energy);
         if (tank > 0)

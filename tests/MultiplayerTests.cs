@@ -47,9 +47,10 @@ public class MultiplayerTests : GameTest
     public void RoomFillsSlotsSharesTheMapAndStartsForAll()
     {
         Multiplayer();
-        PhotonPeer.OpenRoom("Room: 1", Started(false));
+        // Room: 1 has closed; the new room takes the next number that no room has.
+        PhotonPeer.OpenRoom("Room: 2", Started(false));
         Click("CreateRoom");
-        Assert.Equal("Room: 2", PhotonNetwork.room.name);
+        Assert.Equal("Room: 3", PhotonNetwork.room.name);
         Assert.True(PhotonNetwork.isMasterClient && Shown("StartRace"));
         Assert.Equal("Player", Text("Player1"));
         Assert.Equal("-----", Text("Player2"));
@@ -107,6 +108,8 @@ public class MultiplayerTests : GameTest
     {
         PhotonPeer guest = HostRace();
         TankPhysicsController mine = Player;
+        // Buffered, so that a player still loading gets it too.
+        Assert.Contains("rpc MasterLoaded AllBuffered", PhotonPeer.Sent);
         Assert.Contains(PhotonPeer.Sent, s => s.StartsWith("instantiate TankBlue"));
         Assert.Equal("Player", mine.tag);
         Assert.Equal("3", Text("Countdown"));
@@ -139,5 +142,12 @@ public class MultiplayerTests : GameTest
         Assert.Contains(PhotonPeer.Sent, s => s.StartsWith("rpc BoostActivatePUN Others"));
         guest.Rpc(other.GetComponent<PhotonView>(), "GuardActivatePUN", 1);
         Assert.True(other.GetComponent<TankPhysicsController>().Guard.activeSelf);
+        // Mines come from their owner alone; a replayed power drops none here.
+        guest.Rpc(other.GetComponent<PhotonView>(), "MinesActivatePUN", 1);
+        Assert.DoesNotContain(PhotonPeer.Sent, s => s.StartsWith("instantiate Mine"));
+        Player.HavePower = TankPhysicsController.Powers.Mines;
+        Map.Instance.RefreshPowerButton();
+        Click("Power");
+        Assert.Contains(PhotonPeer.Sent, s => s.StartsWith("instantiate Mine"));
     }
 }

@@ -78,7 +78,18 @@ public class RaceTests : GameTest
     public void CheckpointsWrapAfterTheLastAndSendAWrongWayTankBack()
     {
         Race(1);
+        Alone();
         for (int i = 1; i < RaceScene.Checkpoints; i++) Place(Player.gameObject, Checkpoint(i));
+        Assert.Equal(-1, Player.NumCurrentPoint);
+        // Past the last checkpoint, backing into it or the back-on-track button puts the tank on it.
+        int last = RaceScene.Checkpoints - 1;
+        Place(Player.gameObject, Checkpoint(last) + Vector3.up * 30);
+        Place(Player.gameObject, Checkpoint(last) + Vector3.right * 3);
+        Assert.True(Vector3.Distance(Checkpoint(last), Player.transform.position) < 0.5f);
+        Player.transform.position += Vector3.right * 3;
+        Game.Stuck(1.7f);
+        Click("BackOnTrack");
+        Assert.True(Vector3.Distance(Checkpoint(last), Player.transform.position) < 0.5f);
         Assert.Equal(-1, Player.NumCurrentPoint);
         Place(Player.gameObject, Checkpoint(0));
         Assert.Equal(0, Player.NumCurrentPoint);

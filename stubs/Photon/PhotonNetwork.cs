@@ -7,7 +7,7 @@ using System.Linq;
 using ExitGames.Client.Photon;
 using UnityEngine;
 
-public enum PhotonTargets { All, Others }
+public enum PhotonTargets { All, Others, AllBuffered }
 
 public enum PhotonLogLevel { ErrorsOnly, Full }
 

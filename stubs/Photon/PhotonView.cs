@@ -22,7 +22,7 @@ public class PhotonView : MonoBehaviour
     public void RPC(string methodName, PhotonTargets target, params object[] parameters)
     {
         if (PhotonNetwork.inRoom) Record(methodName, target.ToString(), parameters);
-        if (target == PhotonTargets.All) Run(methodName, parameters);
+        if (target != PhotonTargets.Others) Run(methodName, parameters);
     }
 
     public void RPC(string methodName, PhotonPlayer targetPlayer, params object[] parameters)
