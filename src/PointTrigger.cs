@@ -50,22 +50,23 @@ public class PointTrigger : MonoBehaviour
     {
         if (coll.transform.CompareTag("Player"))
         {
-            int prevP = GetPreviousPoint(coll.gameObject.GetComponent<TankPhysicsController>().NumCurrentPoint - 1);
+            // A counter of -1 stands for the last checkpoint, which GetPreviousPoint wraps it to.
+            int current = GetPreviousPoint(coll.gameObject.GetComponent<TankPhysicsController>().NumCurrentPoint);
+            int prevP = GetPreviousPoint(current - 1);
             Debug.Log(prevP);
             // Entering the checkpoint just before the racer's current one means driving backwards.
-            // The tank is stopped and put back on its current checkpoint; a counter of -1 stands
-            // for the last one, which GetPreviousPoint wraps it to.
+            // The tank is stopped and put back on its current checkpoint.
             if (NumPoint == prevP)
             {
                 coll.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
-                coll.transform.position = PointController.Points[GetPreviousPoint(coll.GetComponent<TankPhysicsController>().NumCurrentPoint)].transform.position;
-                coll.transform.rotation = PointController.Points[GetPreviousPoint(coll.GetComponent<TankPhysicsController>().NumCurrentPoint)].transform.rotation;
+                coll.transform.position = PointController.Points[current].transform.position;
+                coll.transform.rotation = PointController.Points[current].transform.rotation;
             }
             else
             {
                 // Any checkpoint other than the current one advances the counter by one and scores
                 // a point in RacersTable.
-                if (coll.GetComponent<TankPhysicsController>().NumCurrentPoint != NumPoint)
+                if (current != NumPoint)
                 {
                     RacersTable.Instance.AddPointMe(coll.gameObject);
                     // Wrap when the next index would reach Length - 1: with 5 points a racer at 3

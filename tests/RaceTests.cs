@@ -81,10 +81,10 @@ public class RaceTests : GameTest
         Alone();
         for (int i = 1; i < RaceScene.Checkpoints; i++) Place(Player.gameObject, Checkpoint(i));
         Assert.Equal(-1, Player.NumCurrentPoint);
-        // Past the last checkpoint, backing into it or the back-on-track button puts the tank on it.
+        // Past the last checkpoint, backing into the one before it or the back-on-track button
+        // puts the tank on the last.
         int last = RaceScene.Checkpoints - 1;
-        Place(Player.gameObject, Checkpoint(last) + Vector3.up * 30);
-        Place(Player.gameObject, Checkpoint(last) + Vector3.right * 3);
+        Place(Player.gameObject, Checkpoint(last - 1));
         Assert.True(Vector3.Distance(Checkpoint(last), Player.transform.position) < 0.5f);
         Player.transform.position += Vector3.right * 3;
         Game.Stuck(1.7f);
