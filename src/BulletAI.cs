@@ -47,7 +47,7 @@ public class BulletAI : MonoBehaviour {
     /// </summary>
     void DeadBullet()
     {
-        GameObject go = Instantiate(Explosion, transform.position, Quaternion.identity) as GameObject;
+        GameObject go = Instantiate(Explosion, transform.position, Quaternion.identity);
         TimerDestroy TD = go.AddComponent<TimerDestroy>();
         TD.ActivateTimer(3);
         for (int i = 0; i < transform.childCount; i++)
@@ -59,7 +59,7 @@ public class BulletAI : MonoBehaviour {
     IEnumerator Dead()
     {
         yield return new WaitForSeconds(25);
-        GameObject explosion = Instantiate(Explosion, transform.position, Quaternion.identity) as GameObject;
+        GameObject explosion = Instantiate(Explosion, transform.position, Quaternion.identity);
         TimerDestroy tD = explosion.AddComponent<TimerDestroy>();
         tD.ActivateTimer(3);
         Destroy(transform.gameObject);

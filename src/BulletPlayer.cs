@@ -14,8 +14,7 @@ public class BulletPlayer : MonoBehaviour
     {
         int maxRand = 6;
         int minRand = 2;
-        int rand = Random.Range(minRand, maxRand);
-        return rand;
+        return Random.Range(minRand, maxRand);
     }
 
     void OnTriggerEnter(Collider coll)
@@ -59,12 +58,12 @@ public class BulletPlayer : MonoBehaviour
         // prefab is used.
         if (!PhotonNetwork.offlineMode && PhotonNetwork.inRoom)
         {
-            GameObject g = PhotonNetwork.Instantiate("Explosion", transform.position, Quaternion.identity, 0);
+            PhotonNetwork.Instantiate("Explosion", transform.position, Quaternion.identity, 0);
             Destroy(gameObject);
         }
         else if (PhotonNetwork.offlineMode || !PhotonNetwork.inRoom)
         {
-            GameObject g = Instantiate(Explosion, transform.position, Quaternion.identity) as GameObject;
+            Instantiate(Explosion, transform.position, Quaternion.identity);
             Destroy(gameObject);
         }
     }

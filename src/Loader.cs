@@ -51,11 +51,9 @@ public class Loader : MonoBehaviour
 
     void RefreshBar()
     {
-        float crd = 0;
-
         // Slides the bar from -width at progress 0 to 0 at progress 1; with a width of 400 and
         // progress 0.5 the bar sits at -200.
-        crd = async.progress / 1 * BarLoading.rectTransform.rect.width - BarLoading.rectTransform.rect.width;
+        float crd = async.progress * BarLoading.rectTransform.rect.width - BarLoading.rectTransform.rect.width;
 
         BarLoading.rectTransform.localPosition = new Vector2(crd, 0);
     }

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -77,8 +76,6 @@ public class Map : MonoBehaviour {
     {
         Vector2 closestTarget = Vector2.zero;
 
-
-        List<GameObject> trgts = new List<GameObject>();
 
         for (int i = 0; i < RacersTable.Instance.Racers.Count; i++)
         {
@@ -163,14 +160,14 @@ public class Map : MonoBehaviour {
             int GetFree = GetFreePoint();
             if (GetFree == -1)continue;
 
-            GameObject tank = Instantiate(TankAI, PointsSpawn[GetFree].transform.position, PointsSpawn[GetFree].transform.rotation) as GameObject;
+            Instantiate(TankAI, PointsSpawn[GetFree].transform.position, PointsSpawn[GetFree].transform.rotation);
         }
 
     }
     
     GameObject SpawnTank(GameObject prefab)
     {
-        GameObject player = Instantiate(prefab, Vector3.zero, Quaternion.identity) as GameObject;
+        GameObject player = Instantiate(prefab, Vector3.zero, Quaternion.identity);
         // Assumes a free spawn point exists; -1 here would make the index fail.
         int GetFree = GetFreePoint();
 
@@ -331,9 +328,7 @@ public class Map : MonoBehaviour {
     int GetNumPointPlayer()
     {
         int key = RacersTable.GetKeyPlayer();
-        int NumPoint = RacersTable.Instance.GetNumPointPlayer(key);
-
-        return NumPoint;
+        return RacersTable.Instance.GetNumPointPlayer(key);
     }
 
 

@@ -48,7 +48,7 @@ public class Mine : MonoBehaviour {
 				minescr.StartCoroutine (tank.GetComponent<TankPhysicsAI> ().TormozMine ());
 				
 				
-				GameObject explosion = (GameObject)Instantiate (Explosion, transform.position, Quaternion.identity);
+				Instantiate (Explosion, transform.position, Quaternion.identity);
 				
 				Destroy (gameObject);
 		}else if (tank.CompareTag ("Player")) {
@@ -62,7 +62,7 @@ public class Mine : MonoBehaviour {
 			minescr.StartCoroutine (tank.GetComponent<TankPhysicsController> ().Tormoz ());
 
 
-			GameObject explosion = (GameObject)Instantiate (Explosion, transform.position, Quaternion.identity);
+			Instantiate (Explosion, transform.position, Quaternion.identity);
 
 				Destroy (gameObject);
 						

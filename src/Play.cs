@@ -167,7 +167,7 @@ public class Play : MonoBehaviour {
 			// The cast requires every listed room to carry IsStart, which CreateRoom sets and
 			// exposes to the lobby.
 			if((bool)roomList[i].customProperties["IsStart"])continue;
-			GameObject buttonRoom = Instantiate (PrefabButtonRoom, Vector3.zero, Quaternion.identity) as GameObject;
+			GameObject buttonRoom = Instantiate (PrefabButtonRoom, Vector3.zero, Quaternion.identity);
 			// Greys out the entry whose button index matches the selection.
 			if(selectRoomButton==buttonsRoom.Count){
 				buttonRoom.GetComponent<Image>().color = Color.grey;
@@ -268,7 +268,7 @@ public class Play : MonoBehaviour {
 		RoomOptions roomOptions = new RoomOptions();
 		roomOptions.isOpen = true;
 		roomOptions.isVisible = true;
-		roomOptions.maxPlayers = (byte)4;
+		roomOptions.maxPlayers = 4;
 		roomOptions.customRoomProperties = customProperties;
 		// Without this, lobby room lists would not carry IsStart.
 		roomOptions.customRoomPropertiesForLobby = new string[]{"IsStart"};

@@ -33,17 +33,16 @@ public class PointTrigger : MonoBehaviour
     /// </summary>
     int GetPreviousPoint(int input)
     {
-        int inp = input;
-        if (inp <= -1)
+        if (input <= -1)
         {
-            inp = PointController.Points.Length - 1;
+            input = PointController.Points.Length - 1;
         }
-        else if (inp >= PointController.Points.Length)
+        else if (input >= PointController.Points.Length)
         {
-            inp = -1;
+            input = -1;
         }
 
-        return inp;
+        return input;
     }
 
     void OnTriggerEnter(Collider coll)

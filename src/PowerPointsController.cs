@@ -90,7 +90,7 @@ public class PowerPointsController : MonoBehaviour {
 				go.GetComponent<PowerTrigger>().PowerPoint = points[i].gameObject;
 				points[i].GetComponent<PowerPoint>().PowerTrigger = go;
 			}else{
-				GameObject go = (GameObject)Instantiate(Power,points[i].transform.position,Quaternion.identity);
+				GameObject go = Instantiate(Power,points[i].transform.position,Quaternion.identity);
 				
 				go.GetComponent<PowerTrigger>().SetRandomType();
 				go.GetComponent<PowerTrigger>().PowerPoint = points[i].gameObject;

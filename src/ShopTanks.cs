@@ -162,28 +162,24 @@ public class ShopTanks : MonoBehaviour {
 	}
 
 	void MaxSpeedBar(){
-		float xMove = 0;
 		// The stat is read as 0 to 1, and the bar shifts left by (1 - stat) of its width: width
 		// 200 with stat 0.75 gives -50.
-		xMove = (GetTank (TankSelect).maxSpeed / 1f) * BarMaxSpeed.rectTransform.rect.width - BarMaxSpeed.rectTransform.rect.width;
+		float xMove = GetTank (TankSelect).maxSpeed * BarMaxSpeed.rectTransform.rect.width - BarMaxSpeed.rectTransform.rect.width;
 		BarMaxSpeed.rectTransform.localPosition = new Vector2 (xMove, 0f);
 	}
 
 	void BoostBar(){
-		float xMove = 0;
-		xMove = (GetTank (TankSelect).boost / 1f) * BarBoost.rectTransform.rect.width - BarBoost.rectTransform.rect.width;
+		float xMove = GetTank (TankSelect).boost * BarBoost.rectTransform.rect.width - BarBoost.rectTransform.rect.width;
 		BarBoost.rectTransform.localPosition = new Vector2 (xMove, 0f);
 	}
 
 	void ControllablilityBar(){
-		float xMove = 0;
-		xMove = (GetTank (TankSelect).controllability / 1f) * BarControllability.rectTransform.rect.width - BarControllability.rectTransform.rect.width;
+		float xMove = GetTank (TankSelect).controllability * BarControllability.rectTransform.rect.width - BarControllability.rectTransform.rect.width;
 		BarControllability.rectTransform.localPosition = new Vector2 (xMove, 0f);
 	}
 
 	void ClutchBar(){
-		float xMove = 0;
-		xMove = (GetTank (TankSelect).clutch / 1f) * BarClutch.rectTransform.rect.width - BarClutch.rectTransform.rect.width;
+		float xMove = GetTank (TankSelect).clutch * BarClutch.rectTransform.rect.width - BarClutch.rectTransform.rect.width;
 		BarClutch.rectTransform.localPosition = new Vector2 (xMove, 0f);
 	}
 }

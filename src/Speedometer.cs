@@ -20,8 +20,7 @@ public class Speedometer : MonoBehaviour {
         // Speed is clamped to 100 and mapped to a needle angle: 0 gives 90 degrees and 100 gives
         // -90, so 50 points straight up at 0.
         float needSpeed = GetCurrentSpeed(TankPhysicsController.Instance.SpeedTank) / 100;
-        Vector3 newRot = new Vector3(point.localEulerAngles.x, point.localEulerAngles.y, 90- 180 * needSpeed);
-        point.localEulerAngles = newRot;
+        point.localEulerAngles = new Vector3(point.localEulerAngles.x, point.localEulerAngles.y, 90- 180 * needSpeed);
     }
 
 

@@ -107,7 +107,7 @@ public class TankAIShooting : MonoBehaviour
         DownDelay -= Time.deltaTime;
         if (DownDelay <= 0)
         {
-            GameObject go = Instantiate(Bullet, PointShoot.transform.position, Quaternion.identity) as GameObject;
+            GameObject go = Instantiate(Bullet, PointShoot.transform.position, Quaternion.identity);
             go.transform.rotation = HeadTank.transform.rotation;
             // Creator lets BulletAI skip hits on the tank that fired.
             go.GetComponent<BulletAI>().Creator = gameObject;

@@ -65,10 +65,9 @@ public class TankPhysicsAI : MonoBehaviour {
     }
     public void AutoRocketActivate()
     {
-        GameObject rl = null;
-        rl = Map.Instance.GetNearestTarget(this.gameObject);
+        GameObject rl = Map.Instance.GetNearestTarget(this.gameObject);
 
-        GameObject gb = Instantiate(AutoRocket, TankAIShooting.PointShoot.transform.position, Quaternion.identity) as GameObject;
+        GameObject gb = Instantiate(AutoRocket, TankAIShooting.PointShoot.transform.position, Quaternion.identity);
         gb.transform.rotation = TankAIShooting.HeadTank.transform.rotation;
         gb.GetComponent<Rigidbody>().AddForce(TankAIShooting.PointShoot.transform.forward * TankAIShooting.PowerBullet);
         GetComponent<AudioSource>().PlayOneShot(TankAIShooting.ShootAudio);
@@ -128,7 +127,7 @@ public class TankPhysicsAI : MonoBehaviour {
 
     public void MakeCoinText(int countMoney)
     {
-        GameObject m = Instantiate(Map.Instance.HideAndFlyTextMoney, Vector3.zero, Quaternion.identity) as GameObject;
+        GameObject m = Instantiate(Map.Instance.HideAndFlyTextMoney, Vector3.zero, Quaternion.identity);
 
         m.GetComponent<FlyAndHideText>().MyStart(PointText);
         m.GetComponent<FlyAndHideText>().t.text = "+" + countMoney;

@@ -95,7 +95,7 @@ public class TankPhysicsController : MonoBehaviour
 
     public void MakeCoinText(int countMoney)
     {
-        GameObject ob = Instantiate(Map.Instance.HideAndFlyTextMoney, Vector3.zero, Quaternion.identity) as GameObject;
+        GameObject ob = Instantiate(Map.Instance.HideAndFlyTextMoney, Vector3.zero, Quaternion.identity);
         ob.GetComponent<FlyAndHideText>().MyStart(PointText);
         ob.GetComponent<FlyAndHideText>().t.text = "+" + countMoney;
     }
@@ -309,7 +309,7 @@ public class TankPhysicsController : MonoBehaviour
             else
             if (PhotonNetwork.offlineMode || !PhotonNetwork.inRoom)
             {
-                newBullet = Instantiate(Bullet, PointShoot.transform.position, Quaternion.identity) as GameObject;
+                newBullet = Instantiate(Bullet, PointShoot.transform.position, Quaternion.identity);
             }
             newBullet.transform.rotation = Quaternion.LookRotation(PointShoot.transform.forward);
 
@@ -435,16 +435,14 @@ public class TankPhysicsController : MonoBehaviour
     public void AutoRocketActivate()
     {
 
-        GameObject TargetObject = null;
-
         // The target is taken before spawning, and the rocket is given both its creator and its
         // target.
-        TargetObject = Map.Instance.GetNearestTarget(gameObject);
+        GameObject TargetObject = Map.Instance.GetNearestTarget(gameObject);
         
 
         if (PhotonNetwork.offlineMode || !PhotonNetwork.inRoom)
         {
-            GameObject newAutoRocket = Instantiate(AutoRocket, PointShoot.transform.position, Quaternion.identity) as GameObject;
+            GameObject newAutoRocket = Instantiate(AutoRocket, PointShoot.transform.position, Quaternion.identity);
             newAutoRocket.transform.rotation = PointShoot.transform.rotation;
             GetComponent<AudioSource>().PlayOneShot(ShootAudio);
             StartCoroutine(TurnOnSparks());
