@@ -45,7 +45,7 @@ public class C_Armory : MonoBehaviour
     /// <summary>
     /// Reflects the last RefreshData call. Ids other than 1 to 4 always return false.
     /// </summary>
-    public bool HelicopterIsExist(int id)
+    public bool TankIsExist(int id)
     {
         for (int i = 0; i < Tanks.Count; i++)
         {

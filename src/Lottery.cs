@@ -144,7 +144,7 @@ public class Lottery : MonoBehaviour
             SetRandomChests();
             return;
         }
-        int zero1 = Random.Range(0, 4);
+        int pairType = Random.Range(0, 4);
 
         for (int i = 0; i < Chests.Length; i++)
         {
@@ -154,7 +154,7 @@ public class Lottery : MonoBehaviour
             }
             else
             {
-                Chests[i].GetComponent<Chest>().SetType(zero1);
+                Chests[i].GetComponent<Chest>().SetType(pairType);
             }
         }
     }

@@ -157,10 +157,10 @@ public class Map : MonoBehaviour {
         // themselves in Start, and a missing free spawn point skips the tank.
         for (int i = 0; i < (4 - RacersTable.Instance.Racers.Count); i++)
         {
-            int GetFree = GetFreePoint();
-            if (GetFree == -1)continue;
+            int freePoint = GetFreePoint();
+            if (freePoint == -1)continue;
 
-            Instantiate(TankAI, PointsSpawn[GetFree].transform.position, PointsSpawn[GetFree].transform.rotation);
+            Instantiate(TankAI, PointsSpawn[freePoint].transform.position, PointsSpawn[freePoint].transform.rotation);
         }
 
     }
@@ -169,10 +169,10 @@ public class Map : MonoBehaviour {
     {
         GameObject player = Instantiate(prefab, Vector3.zero, Quaternion.identity);
         // Assumes a free spawn point exists; -1 here would make the index fail.
-        int GetFree = GetFreePoint();
+        int freePoint = GetFreePoint();
 
-        player.transform.position = PointsSpawn[GetFree].transform.position;
-        player.transform.rotation = PointsSpawn[GetFree].transform.rotation;
+        player.transform.position = PointsSpawn[freePoint].transform.position;
+        player.transform.rotation = PointsSpawn[freePoint].transform.rotation;
         RacersTable.Instance.Racers.Add(new Racer(player, 0));
         return player;
     }

@@ -314,10 +314,10 @@ public class RacersTable : MonoBehaviour {
 	/// </summary>
 	public int GetNumPointPlayer(int keyPlayer)
 	{
-		List<Inter2> listIntersect = new List<Inter2> ();
+		List<Inter2> racerPoints = new List<Inter2> ();
 
 		float distanceToPoint = 0f;
-		int nIndexListIntersect = 0;
+		int playerIndex = 0;
 		
 		for (int i = 0; i < Racers.Count; i++) {
 			if(Racers[i].go.CompareTag("Player"))
@@ -326,43 +326,43 @@ public class RacersTable : MonoBehaviour {
 				// Reads point NumCurrentPoint + 1, so a next point must exist in Points.
 				distanceToPoint = GetDistance(Racers[i].go,Map.Instance.PointController.Points[Racers[i].go.GetComponent<TankPhysicsController>().NumCurrentPoint + 1]);
 
-				nIndexListIntersect = i;
+				playerIndex = i;
 			}
 			
 
 
-			listIntersect.Add (new Inter2(i,Racers [i].point));
+			racerPoints.Add (new Inter2(i,Racers [i].point));
 		}
 			
 
 		int num = GetMaxRacers ();
 		
 
-		for(int i = 0; i < listIntersect.Count; i++)
+		for(int i = 0; i < racerPoints.Count; i++)
 		{
 			
 
 
 
-			if(i != nIndexListIntersect)
+			if(i != playerIndex)
 			{
 				
 				
 				
-				if(listIntersect[i].y < listIntersect[nIndexListIntersect].y)
+				if(racerPoints[i].y < racerPoints[playerIndex].y)
 				{
 					num--;
 					
-				}else if(listIntersect[i].y == listIntersect[nIndexListIntersect].y)
+				}else if(racerPoints[i].y == racerPoints[playerIndex].y)
 				{
 					float myDistance = 0;
 
 
 					if(PhotonNetwork.offlineMode || !PhotonNetwork.inRoom)
 					{
-						myDistance = GetDistance(Racers[listIntersect[i].x].go,Map.Instance.PointController.Points[Racers[listIntersect[i].x].go.GetComponent<TankPhysicsAI>().NumCurrentPoint + 1]);
+						myDistance = GetDistance(Racers[racerPoints[i].x].go,Map.Instance.PointController.Points[Racers[racerPoints[i].x].go.GetComponent<TankPhysicsAI>().NumCurrentPoint + 1]);
 					}else if (!PhotonNetwork.offlineMode && PhotonNetwork.inRoom) {
-						myDistance = GetDistance(Racers[listIntersect[i].x].go,Map.Instance.PointController.Points[Racers[listIntersect[i].x].go.GetComponent<TankPhysicsController>().NumCurrentPoint + 1]);
+						myDistance = GetDistance(Racers[racerPoints[i].x].go,Map.Instance.PointController.Points[Racers[racerPoints[i].x].go.GetComponent<TankPhysicsController>().NumCurrentPoint + 1]);
 					}
 					if(myDistance > distanceToPoint)
 						num--;

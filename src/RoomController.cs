@@ -153,10 +153,10 @@ public class RoomController : MonoBehaviour {
 		// the name must not change.
 		GameObject go = new GameObject ("#CountRacers");
 
-		CountRacers cf = go.AddComponent<CountRacers> ();
+		CountRacers countRacers = go.AddComponent<CountRacers> ();
 
 		// The player count is fixed here, at load time. Anyone who joins later is not counted.
-		cf.count = PhotonNetwork.room.playerCount;
+		countRacers.count = PhotonNetwork.room.playerCount;
 
 
 		// Without this the object would be destroyed by the level load before RacersTable could

@@ -62,7 +62,7 @@ public class ShopTanks : MonoBehaviour {
 	public void BuyTank(){
 		// An owned tank is equipped and saved as "TankEquip"; otherwise it is bought, and money
 		// and ownership are saved.
-		if (C_Armory.Instance.HelicopterIsExist (TankSelect)) {
+		if (C_Armory.Instance.TankIsExist (TankSelect)) {
 			//Equip
 			PlayerPrefs.SetInt ("TankEquip", TankSelect);
 			C_TankEquip.Instance.TankID = TankSelect;
@@ -91,7 +91,7 @@ public class ShopTanks : MonoBehaviour {
 
 	public IEnumerator RefreshButtonBuy(){
 		yield return new WaitForEndOfFrame ();
-		if (C_Armory.Instance.HelicopterIsExist (TankSelect)) {
+		if (C_Armory.Instance.TankIsExist (TankSelect)) {
 			BuyText.text = "Equip";
 			// The tank that is already equipped cannot be equipped again.
 			if (C_TankEquip.Instance.TankID == TankSelect) {

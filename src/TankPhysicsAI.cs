@@ -65,15 +65,15 @@ public class TankPhysicsAI : MonoBehaviour {
     }
     public void AutoRocketActivate()
     {
-        GameObject rl = Map.Instance.GetNearestTarget(this.gameObject);
+        GameObject target = Map.Instance.GetNearestTarget(this.gameObject);
 
-        GameObject gb = Instantiate(AutoRocket, TankAIShooting.PointShoot.transform.position, Quaternion.identity);
-        gb.transform.rotation = TankAIShooting.HeadTank.transform.rotation;
-        gb.GetComponent<Rigidbody>().AddForce(TankAIShooting.PointShoot.transform.forward * TankAIShooting.PowerBullet);
+        GameObject rocket = Instantiate(AutoRocket, TankAIShooting.PointShoot.transform.position, Quaternion.identity);
+        rocket.transform.rotation = TankAIShooting.HeadTank.transform.rotation;
+        rocket.GetComponent<Rigidbody>().AddForce(TankAIShooting.PointShoot.transform.forward * TankAIShooting.PowerBullet);
         GetComponent<AudioSource>().PlayOneShot(TankAIShooting.ShootAudio);
-        AutoRocket l = gb.GetComponent<AutoRocket>();
-        l.Creater = this.gameObject;
-        l.Target = rl;
+        AutoRocket autoRocket = rocket.GetComponent<AutoRocket>();
+        autoRocket.Creater = this.gameObject;
+        autoRocket.Target = target;
     }
 
 
@@ -127,10 +127,10 @@ public class TankPhysicsAI : MonoBehaviour {
 
     public void MakeCoinText(int countMoney)
     {
-        GameObject m = Instantiate(Map.Instance.HideAndFlyTextMoney, Vector3.zero, Quaternion.identity);
+        GameObject coinText = Instantiate(Map.Instance.HideAndFlyTextMoney, Vector3.zero, Quaternion.identity);
 
-        m.GetComponent<FlyAndHideText>().MyStart(PointText);
-        m.GetComponent<FlyAndHideText>().t.text = "+" + countMoney;
+        coinText.GetComponent<FlyAndHideText>().MyStart(PointText);
+        coinText.GetComponent<FlyAndHideText>().t.text = "+" + countMoney;
     }
 
     void Update()

@@ -95,9 +95,9 @@ public class TankPhysicsController : MonoBehaviour
 
     public void MakeCoinText(int countMoney)
     {
-        GameObject ob = Instantiate(Map.Instance.HideAndFlyTextMoney, Vector3.zero, Quaternion.identity);
-        ob.GetComponent<FlyAndHideText>().MyStart(PointText);
-        ob.GetComponent<FlyAndHideText>().t.text = "+" + countMoney;
+        GameObject coinText = Instantiate(Map.Instance.HideAndFlyTextMoney, Vector3.zero, Quaternion.identity);
+        coinText.GetComponent<FlyAndHideText>().MyStart(PointText);
+        coinText.GetComponent<FlyAndHideText>().t.text = "+" + countMoney;
     }
 
     #region Unity functions
@@ -261,17 +261,17 @@ public class TankPhysicsController : MonoBehaviour
         }
 
         // The same torque goes to every wheel, front and back.
-        float CalculateSpeedFinal = (torque + boostTorque);
+        float finalTorque = (torque + boostTorque);
 
 
         for (int i = 0; i < WheelCollidersBack.Length; i++)
         {
-            WheelCollidersBack[i].motorTorque = CalculateSpeedFinal;
+            WheelCollidersBack[i].motorTorque = finalTorque;
 
         }
         for (int i = 0; i < WheelCollidersFront.Length; i++)
         {
-            WheelCollidersFront[i].motorTorque = CalculateSpeedFinal;
+            WheelCollidersFront[i].motorTorque = finalTorque;
 
         }
     }
@@ -371,16 +371,16 @@ public class TankPhysicsController : MonoBehaviour
     /// </summary>
     float GetAvarageRpm(WheelCollider[] wC)
     {
-        float srMotorTorque = 0;
+        float averageRpm = 0;
 
         for (int i = 0; i < wC.Length; i++)
         {
-            srMotorTorque += wC[i].rpm;
+            averageRpm += wC[i].rpm;
 
         }
-        srMotorTorque = srMotorTorque / wC.Length;
+        averageRpm = averageRpm / wC.Length;
 
-        return srMotorTorque;
+        return averageRpm;
 
     }
 
