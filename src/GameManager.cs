@@ -1,6 +1,5 @@
 /// <summary>
-/// Build indices of the scenes that scripts compare against; Game is the menu scene, the one
-/// C_Loader.LoadLevel(0) opens.
+/// Build indices of the scenes that scripts compare against or load; Game is the menu scene.
 /// </summary>
 public class GameManager
 {

@@ -119,19 +119,19 @@ public class Map : MonoBehaviour {
     public void Replay()
     {
         Time.timeScale = 1;
-        // Offline the same scene reloads; in a room the game goes back to scene 0.
+        // Offline the same scene reloads; in a room the game goes back to the menu scene.
         if (PhotonNetwork.offlineMode || !PhotonNetwork.inRoom)
         {
             C_Loader.Instance.LoadLevel(SceneManager.GetActiveScene().buildIndex);
             return;
         }
-        C_Loader.Instance.LoadLevel(0);
+        C_Loader.Instance.LoadLevel((int)GameManager.ArrayNameScene.Game);
     }
 
     public void Next()
     {
         Time.timeScale = 1;
-        C_Loader.Instance.LoadLevel(0);
+        C_Loader.Instance.LoadLevel((int)GameManager.ArrayNameScene.Game);
     }
 
     public void Spawn()

@@ -41,7 +41,7 @@ public class PauseHandler : MonoBehaviour
     public void GoMenu()
     {
         // The time scale is restored to 1 so the next scene does not start frozen.
-        C_Loader.Instance.LoadLevel(0);
+        C_Loader.Instance.LoadLevel((int)GameManager.ArrayNameScene.Game);
         Time.timeScale = 1;
     }
 
