@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 15, 18, 19, 20 and 21: shooting, power-ups, the AI opponents, stuck help, pause and sound.</summary>
+/// <summary>Shooting, power-ups, the AI opponents, stuck help, pause and sound.</summary>
 public class CombatTests : GameTest
 {
     static void Ahead(GameObject tank, float metres)

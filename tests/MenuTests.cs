@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 1 to 8: the menu scene, its windows, garage, energy, lottery and the single-player launch.</summary>
+/// <summary>The menu scene, its windows, garage, energy, lottery and the single-player launch.</summary>
 public class MenuTests : GameTest
 {
     [Fact]

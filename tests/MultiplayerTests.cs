@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 9, 10, 11 and 13: the lobby, the room, the ping and the online race start, with PhotonPeer as the other devices.</summary>
+/// <summary>The lobby, the room, the ping and the online race start, with PhotonPeer as the other devices.</summary>
 public class MultiplayerTests : GameTest
 {
     static void Multiplayer()

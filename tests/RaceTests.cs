@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 12, 14, 16 and 17: the race start, driving, checkpoints and place, laps and the finish.</summary>
+/// <summary>The race start, driving, checkpoints and place, laps and the finish.</summary>
 public class RaceTests : GameTest
 {
     [Fact]
